@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class ClickArea : MonoBehaviour, IPointerDownHandler {
+
+    public void OnPointerDown (PointerEventData data)
+    {
+        BGEventHandler.Instance.TriggerEvent (this, 1003, data.position);
+    }
+
+}

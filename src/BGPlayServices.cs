@@ -55,6 +55,7 @@ public class BGPlayServices : MonoBehaviour {
 	{
 		AndroidSocialGate.StartShareIntent("Tap Evolution Share", "I passed the level and discovered new species " + characterName + "\nhttp://share.example/tapevolution\n #tapevolution #evolutionrocks" ,picture, "");
         BGGameAnalytics.Instance.LogShare();
+        BGAnalytics.Instance.LogShare();
 	}
 	
     private const string rateUsUrl = "market://details?id=kz.obvitra.games.tapevolution";
@@ -74,12 +75,15 @@ public class BGPlayServices : MonoBehaviour {
             case AndroidDialogResult.RATED:
                 BGEventHandler.Instance.TriggerEvent(this, 1008, null);
                 BGGameAnalytics.Instance.LogRateUs(BGGameAnalytics.RATE_US_RATED);
+                BGAnalytics.Instance.LogRateUs(BGAnalytics.RATE_US_RATED);
                 break;
             case AndroidDialogResult.REMIND:
                 BGGameAnalytics.Instance.LogRateUs(BGGameAnalytics.RATE_US_REMIND);
+                BGAnalytics.Instance.LogRateUs(BGAnalytics.RATE_US_REMIND);
                 break;
             case AndroidDialogResult.DECLINED:
                 BGGameAnalytics.Instance.LogRateUs(BGGameAnalytics.RATE_US_DECLINED);
+                BGAnalytics.Instance.LogRateUs(BGAnalytics.RATE_US_DECLINED);
                 break;
         }
     }

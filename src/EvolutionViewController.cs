@@ -673,12 +673,12 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
                 {
                     Toast.Instance.ShowText("Choose your destiny");
 
-                    // Each button passes a path number (1 to 3) and the row with the same +4 and
-                    // +8 offsets used for paths 2 and 3. OnClick can then load that path's
+                    // Each button passes a path number (1 to 3) and the level's row with the same +4
+                    // and +8 offsets used for paths 2 and 3. OnClick can then load that path's
                     // character into the clicked item.
-                    StartCoroutine(InitScrollViewItemCoroutine(itemCharacterButton, iContainer, STATE_CHARACTER_BUTTON_1, i, itemLeftPos));
-                    StartCoroutine(InitScrollViewItemCoroutine(itemCharacterButton, iContainer, STATE_CHARACTER_BUTTON_2, i + 4, itemCentrPos));
-                    StartCoroutine(InitScrollViewItemCoroutine(itemCharacterButton, iContainer, STATE_CHARACTER_BUTTON_3, i + 8, itemRightPos));
+                    StartCoroutine(InitScrollViewItemCoroutine(itemCharacterButton, iContainer, STATE_CHARACTER_BUTTON_1, level, itemLeftPos));
+                    StartCoroutine(InitScrollViewItemCoroutine(itemCharacterButton, iContainer, STATE_CHARACTER_BUTTON_2, level + 4, itemCentrPos));
+                    StartCoroutine(InitScrollViewItemCoroutine(itemCharacterButton, iContainer, STATE_CHARACTER_BUTTON_3, level + 8, itemRightPos));
 
                 }
                 else

@@ -618,8 +618,8 @@ public class GameController : MonoBehaviour, IBGEventListener
     {
       gameView.Hide();
 
-      BGGameAnalytics.Instance.LevelEnd(level);
-      BGAnalytics.Instance.LevelEnd(level);
+      BGGameAnalytics.Instance.LevelEnd(level - 1);
+      BGAnalytics.Instance.LevelEnd(level - 1);
     }
     else if (e.id == Event.PLAY)
     {
@@ -663,7 +663,7 @@ public class GameController : MonoBehaviour, IBGEventListener
 
       if (level == 6)
       {
-        string animalName = CharacterManager.Instance.GetCharacter(level).name;
+        string animalName = character.name;
 
         BGGameAnalytics.Instance.LogSelectAnimal(animalName);
         BGAnalytics.Instance.LogSelectAnimal(animalName);
@@ -746,8 +746,8 @@ public class GameController : MonoBehaviour, IBGEventListener
 
   void OnApplicationQuit()
   {
-    // realtimeSinceStartup counts from app launch, so each save adds the whole session length to
-    // playedTime again.
+    // realtimeSinceStartup counts from app launch; a resume takes off the time already saved on
+    // pause, so each save adds only the time played since.
     playedTime += Time.realtimeSinceStartup;
 
     PlayerPrefs.SetInt("PLAYER_PREFS_LEVEL", level);
@@ -786,6 +786,7 @@ public class GameController : MonoBehaviour, IBGEventListener
       InitCharacter();
 
       tapCount = 0;
+      playedTime -= Time.realtimeSinceStartup;
     }
   }
 }

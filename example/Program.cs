@@ -154,7 +154,8 @@ public static class Host
         switch (words.FirstOrDefault())
         {
             case "tap":
-                int count = arg == null ? 1 : int.Parse(arg);
+                int count = 1;
+                if (arg != null && !int.TryParse(arg, out count)) return "tap takes a number of presses";
                 for (int i = 0; i < count && error == null; i++)
                 {
                     if (!s.clickArea.gameObject.activeInHierarchy) error = "the play screen is not up";
@@ -180,7 +181,10 @@ public static class Host
             case "back": Engine.PressKey(KeyCode.Escape); Engine.Frames(1); break;
             case "pause": Engine.Pause(true); break;
             case "resume": Engine.Pause(false); Engine.Frames(1); break;
-            case "wait": Engine.Seconds(float.Parse(arg ?? "1", CultureInfo.InvariantCulture)); break;
+            case "wait":
+                if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "wait takes a number of seconds";
+                Engine.Seconds(seconds);
+                break;
             case "quit": Application.Quit(); return "quit";
             default: return "unknown command: " + line.Trim() + " (tap [N], grey, ad, share, restart, achievements, pick 1|2|3, rate rated|remind|declined, back, pause, resume, wait S, quit)";
         }

@@ -127,12 +127,9 @@ public static class Host
         Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject);
 
     // The engine's event system: a press goes to the pointer handlers of the object under it.
-    public static void PointerDown(GameObject go) => Handlers<IPointerDownHandler>(go).ForEach(h => h.OnPointerDown(new PointerEventData { position = TapPosition }));
-    public static void PointerUp(GameObject go) => Handlers<IPointerUpHandler>(go).ForEach(h => h.OnPointerUp(new PointerEventData { position = TapPosition }));
-    public static void PointerClick(GameObject go) => Handlers<IPointerClickHandler>(go).ForEach(h => h.OnPointerClick(new PointerEventData { position = TapPosition }));
-
-    static List<T> Handlers<T>(GameObject go) where T : class =>
-        new[] { go.GetComponent<ClickArea>() as T, go.GetComponent<Button>() as T, go.GetComponent<EvolutionItem>() as T }.Where(h => h != null).ToList();
+    public static void PointerDown(GameObject go) => Array.ForEach(go.GetComponents<IPointerDownHandler>(), h => h.OnPointerDown(new PointerEventData { position = TapPosition }));
+    public static void PointerUp(GameObject go) => Array.ForEach(go.GetComponents<IPointerUpHandler>(), h => h.OnPointerUp(new PointerEventData { position = TapPosition }));
+    public static void PointerClick(GameObject go) => Array.ForEach(go.GetComponents<IPointerClickHandler>(), h => h.OnPointerClick(new PointerEventData { position = TapPosition }));
 
     static string Press(GameObject go)
     {

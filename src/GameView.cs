@@ -97,7 +97,7 @@ public class GameView : MonoBehaviour
   public void ShowAdBoost(int adBoost)
   {
     adBoostButton.gameObject.SetActive(true);
-    adBoostText.text = "+" + adBoost;
+    RenderBoostAd(adBoost);
   }
 
   public void HideAdBoost()

@@ -75,6 +75,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : class => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() where T : class => components.OfType<T>().ToArray();
 
         public T AddComponent<T>() where T : Component, new()
         {

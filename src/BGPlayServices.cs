@@ -10,6 +10,7 @@ public class BGPlayServices : MonoBehaviour {
 		if (Instance != null && Instance != this) 
         {
 			Destroy(this.gameObject);
+			return;
 		} else 
         {
 			Instance = this;

@@ -334,7 +334,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
                     item.transform.GetChild(0).gameObject.SetActive(false);
                     item.transform.GetChild(1).gameObject.SetActive(false);
                     item.transform.GetChild(5).gameObject.SetActive(false);
-                    Image itemPart = item.transform.GetChild(3).GetComponent<Image>();
+                    Image itemPart = item.transform.GetChild(2).GetComponent<Image>();
                     itemPart.fillAmount = 0f;
                     itemPart.DOFillAmount(1f, 2f).SetDelay(1f);
                     Image itemPreview = item.transform.GetChild(6).GetComponent<Image>();

@@ -159,7 +159,8 @@ public class GameController : MonoBehaviour, IBGEventListener
   /// <summary>
   /// Levels below 6 map straight to character indices. From level 6 on, levelPath picks one of
   /// three branches by offsetting the index by 0, 4 or 8, so level 6 on path 3 loads character 14.
-  /// If levelPath is anything other than 1 to 3, character is left unchanged.
+  /// A levelPath of 0 (no branch picked yet) loads the level's own character without unlocking
+  /// its achievement. If levelPath is anything other than 0 to 3, character is left unchanged.
   /// </summary>
   void InitCharacter()
   {
@@ -178,6 +179,12 @@ public class GameController : MonoBehaviour, IBGEventListener
     {
       switch (levelPath)
       {
+        case 0:
+          character = CharacterManager.Instance.GetCharacter(level);
+          characterObj = ResourceManager.Instance.GetPrefab(character.prefab);
+
+          gameView.RefreshCharacter(characterObj);
+          break;
         case 1:
           character = CharacterManager.Instance.GetCharacter(level);
           characterObj = ResourceManager.Instance.GetPrefab(character.prefab);
@@ -260,7 +267,7 @@ public class GameController : MonoBehaviour, IBGEventListener
   /// <summary>
   /// Runs on GREY while evolution is set. It advances level and then reloads the character through
   /// InitCharacter, which applies the path offset again for levels of 6 and above. Setting score
-  /// first keeps InitCharacter from keeping the old negative score.
+  /// to -1 first makes InitCharacter take the full score of the character it loads.
   /// </summary>
   void CheckLevel()
   {
@@ -273,7 +280,7 @@ public class GameController : MonoBehaviour, IBGEventListener
     boostAmount = 0.1f;
 
     character = CharacterManager.Instance.GetCharacter(level);
-    score = character.score;
+    score = -1.0f;
 
     InitCharacter();
 
@@ -605,7 +612,7 @@ public class GameController : MonoBehaviour, IBGEventListener
     var movePos = new Vector3(UnityEngine.Random.Range(-2.5f, 2.5f), -3.5f, 0);
     var rotatePos = new Vector3(0, 0, UnityEngine.Random.Range(-720.0f, 720.0f));
 
-    dnaTemp.transform.DORotate(rotatePos, 1.0f, RotateMode.Fast);
+    dnaTemp.transform.DORotate(rotatePos, 1.0f, RotateMode.FastBeyond360);
     dnaTemp.transform.DOMove(movePos, 1.0f).OnComplete(() =>
     {
       SpawnDna(dnaTemp);
@@ -626,12 +633,13 @@ public class GameController : MonoBehaviour, IBGEventListener
       if (e.data != null)
       {
         // A path of 0 leaves the saved levelPath unchanged, so PLAY can resume without choosing a
-        // path again.
+        // path again. A chosen path starts its character at its own full score.
         int path = (int)e.data;
 
         if (path != 0)
         {
           levelPath = path;
+          score = -1.0f;
         }
       }
 

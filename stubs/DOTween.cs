@@ -11,7 +11,7 @@ namespace DG.Tweening
 
     public enum Ease { OutQuad, OutCirc }
 
-    public enum RotateMode { Fast }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public delegate void TweenCallback();
 

@@ -139,5 +139,13 @@ public class ServiceTests : GameTest
 
         scene = Host.Build();
         Assert.StartsWith("level 2 #2 Finling | score 12", Do("wait 0.1"));
+
+        // Quitting in the branch view before a pick: the new start plays level 6's own character.
+        Start(5, 0, 0f);
+        UseUpScore();
+        Do("grey");
+        Do("quit");
+        scene = Host.Build();
+        Assert.StartsWith("level 6 #6 Fawn | score 50 bar 0.00", Do("wait 0.1"));
     }
 }

@@ -74,7 +74,7 @@ public class BGPlayServices : MonoBehaviour {
         switch(result) 
         {
             case AndroidDialogResult.RATED:
-                BGEventHandler.Instance.TriggerEvent(this, 1008, null);
+                BGEventHandler.Instance.TriggerEvent(this, Event.AD_COMPLETE, null);
                 BGGameAnalytics.Instance.LogRateUs(BGGameAnalytics.RATE_US_RATED);
                 BGAnalytics.Instance.LogRateUs(BGAnalytics.RATE_US_RATED);
                 break;

@@ -50,7 +50,7 @@ public class BGUnityAds : MonoBehaviour {
 		}
 
 
-        BGEventHandler.Instance.TriggerEvent (this, 1007, null);
+        BGEventHandler.Instance.TriggerEvent (this, Event.AD_SHOW, null);
 	}
 	
 	public void ShowRewardedVideo() 
@@ -66,7 +66,7 @@ public class BGUnityAds : MonoBehaviour {
 		switch (result)
 		{
 		case ShowResult.Finished:
-			BGEventHandler.Instance.TriggerEvent (this, 1008, null);
+			BGEventHandler.Instance.TriggerEvent (this, Event.AD_COMPLETE, null);
 			break;
 		case ShowResult.Failed:
 			break;

@@ -5,7 +5,7 @@ public class ClickArea : MonoBehaviour, IPointerDownHandler {
 
     public void OnPointerDown (PointerEventData data)
     {
-        BGEventHandler.Instance.TriggerEvent (this, 1003, data.position);
+        BGEventHandler.Instance.TriggerEvent (this, Event.CLICK, data.position);
     }
 
 }

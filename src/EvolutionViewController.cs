@@ -54,8 +54,8 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
     // Start is called before the first frame update
     private void Start()
     {
-        BGEventHandler.Instance.Subscribe(this, 1001);
-        BGEventHandler.Instance.Subscribe(this, 1002);
+        BGEventHandler.Instance.Subscribe(this, Event.EVOLUTION_END);
+        BGEventHandler.Instance.Subscribe(this, Event.PLAY);
         // content
         contentRect = scrollViewContent.GetComponent<RectTransform>();
         contentPos = Vector2.zero;
@@ -70,7 +70,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
     /// <summary>
     /// Slides the view down out of sight over half a second and turns it off when the tween ends.
     /// The rows are destroyed at once, not after the slide. itemContainers must already exist,
-    /// which means Show has run at least once before a 1002 event arrives.
+    /// which means Show has run at least once before a PLAY event arrives.
     /// </summary>
     private void Hide()
     {
@@ -86,9 +86,9 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
     }
     public void OnEvent(BGEvent e)
     {
-        if (e.id == 1001)
+        if (e.id == Event.EVOLUTION_END)
         {
-            // Event 1001 must carry EvolutionData. Any other payload makes this cast throw.
+            // EVOLUTION_END must carry EvolutionData. Any other payload makes this cast throw.
             EvolutionData data = (EvolutionData)e.data;
             level = data.level;
             // A levelPath of 0 means no path has been chosen yet. The branch row and the button
@@ -96,7 +96,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
             levelPath = data.levelPath;
             Show();
         }
-        else if (e.id == 1002)
+        else if (e.id == Event.PLAY)
         {
             Hide();
         }
@@ -172,14 +172,14 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
         }
     }
     /// <summary>
-    /// Raises event 1002 with the chosen path after the delay. This class also subscribes to 1002
+    /// Raises PLAY with the chosen path after the delay. This class also subscribes to PLAY
     /// and hides on it, so if the handler delivers the event back to its own listener, the same
     /// report also slides this view away.
     /// </summary>
     private IEnumerator SwitchViewCoroutine(float seconds)
     {
         yield return new WaitForSeconds(seconds);
-        BGEventHandler.Instance.TriggerEvent(this, 1002, levelPath);
+        BGEventHandler.Instance.TriggerEvent(this, Event.PLAY, levelPath);
     }
     /// <summary>
     /// Waits for the end of the frame, then clones the prefab into the row. The item parameter is

@@ -66,7 +66,7 @@ public class BGPlayServices : MonoBehaviour {
     public void RateUs() 
     {
         AndroidRateUsPopUp rateUsPopUp = AndroidRateUsPopUp.Create("Need a boost?", "Rate us", rateUsUrl);
-        rateUsPopUp.ActionComplete += new System.Action<AndroidDialogResult>(onRatePopUpClose);
+        rateUsPopUp.ActionComplete += onRatePopUpClose;
     }
 
     private void onRatePopUpClose(AndroidDialogResult result) 

@@ -193,7 +193,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
         // under the content.
         yield return new WaitForEndOfFrame();
         // instantiate item
-        item = Instantiate(item, Vector3.zero, Quaternion.identity) as GameObject;
+        item = Instantiate(item, Vector3.zero, Quaternion.identity);
         item.transform.SetParent(parent.transform, false);
         // set item color
         switch (state)
@@ -235,7 +235,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
             case STATE_CHARACTER_ANIM_2:
                 {
                     Image itemBorder = item.GetComponent<Image>();
-                    itemBorder.color = BGColor.HexToColor(("EF4E89FF"));
+                    itemBorder.color = BGColor.HexToColor("EF4E89FF");
                     // The border flash waits 3 seconds so that it starts as the previous row's 1 +
                     // 2 second fill finishes. Five half-second loops follow.
                     itemBorder.DOColor(BGColor.HexToColor("9FE136FF"), 0.5f).SetLoops(5).SetDelay(3f);
@@ -278,7 +278,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
             case STATE_CHARACTER_LAST:
                 {
                     Image itemBorder = item.GetComponent<Image>();
-                    itemBorder.color = BGColor.HexToColor(("EF4E89FF"));
+                    itemBorder.color = BGColor.HexToColor("EF4E89FF");
                     itemBorder.DOColor(BGColor.HexToColor("9FE136FF"), 0.5f).SetLoops(5).SetDelay(3f);
                 }
                 break;
@@ -287,7 +287,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
             case STATE_SELECT:
                 {
                     Image itemBorder = item.GetComponent<Image>();
-                    itemBorder.color = BGColor.HexToColor(("EF4E89FF"));
+                    itemBorder.color = BGColor.HexToColor("EF4E89FF");
                     itemBorder.DOColor(BGColor.HexToColor("9FE136FF"), 0.5f).SetLoops(5).SetDelay(3f);
                     Image itemPart = item.transform.GetChild(0).GetComponent<Image>();
                     itemPart.fillAmount = 0f;
@@ -449,7 +449,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
     {
         itemContainers = new List<GameObject>();
         Vector3 position = new Vector3(0f, -200f, 0f);
-        Vector2 contentSize = new Vector3(0f, 0f); // height
+        Vector2 contentSize = new Vector2(0f, 0f); // height
         Vector2 itemLeftPos = new Vector2(-250f, 0f);
         Vector2 itemCentrPos = Vector2.zero;
         Vector2 itemRightPos = new Vector2(250f, 0f);
@@ -458,7 +458,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
             // wait until contentSize is ready
             yield return new WaitForEndOfFrame();
             // add row Container to ScrollView
-            GameObject iContainer = Instantiate(itemContainer, position, Quaternion.identity) as GameObject;
+            GameObject iContainer = Instantiate(itemContainer, position, Quaternion.identity);
             // One row is 300 units tall. The container is placed at the old position, then
             // position moves down for the next row.
             const int OFFSET = 300;
@@ -526,7 +526,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
                         }
                         // add new one to fit closed
                         // add row Container to ScrollView
-                        iContainer = Instantiate(itemContainer, position, Quaternion.identity) as GameObject;
+                        iContainer = Instantiate(itemContainer, position, Quaternion.identity);
                         position.y -= OFFSET;
                         contentSize.y += OFFSET;
                         contentRect.sizeDelta = contentSize;
@@ -567,7 +567,7 @@ public class EvolutionViewController : MonoBehaviour, IBGEventListener
                         }
                         // add new one to fit closed
                         // add row Container to ScrollView
-                        iContainer = Instantiate(itemContainer, position, Quaternion.identity) as GameObject;
+                        iContainer = Instantiate(itemContainer, position, Quaternion.identity);
                         position.y -= OFFSET;
                         contentSize.y += OFFSET;
                         contentRect.sizeDelta = contentSize;

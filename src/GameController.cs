@@ -606,7 +606,7 @@ public class GameController : MonoBehaviour, IBGEventListener
   {
     yield return new WaitForEndOfFrame();
 
-    var dnaTemp = Instantiate(dnaBone, dnaPos, Quaternion.identity) as GameObject;
+    var dnaTemp = Instantiate(dnaBone, dnaPos, Quaternion.identity);
     dnaTemp.transform.SetParent(dnaParent, false);
 
     var movePos = new Vector3(UnityEngine.Random.Range(-2.5f, 2.5f), -3.5f, 0);

@@ -63,7 +63,7 @@ public class GameView : MonoBehaviour
       Destroy(characterParent.GetChild(i).gameObject);
     }
 
-    var characterObj = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+    var characterObj = Instantiate(prefab, Vector3.zero, Quaternion.identity);
     characterObj.transform.SetParent(characterParent, false);
   }
 

@@ -13,7 +13,7 @@ public class Character
 
 public class CharacterManager : MonoBehaviour {
 
-    #region Signleton
+    #region Singleton
     public static CharacterManager Instance { get; private set; }
 
 	void Awake()

@@ -593,7 +593,7 @@ public class GameController : MonoBehaviour, IBGEventListener
     }
   }
 
-  void SpawnDna(GameObject dnaTemp)
+  void DestroyDna(GameObject dnaTemp)
   {
     Destroy(dnaTemp);
   }
@@ -615,7 +615,7 @@ public class GameController : MonoBehaviour, IBGEventListener
     dnaTemp.transform.DORotate(rotatePos, 1.0f, RotateMode.FastBeyond360);
     dnaTemp.transform.DOMove(movePos, 1.0f).OnComplete(() =>
     {
-      SpawnDna(dnaTemp);
+      DestroyDna(dnaTemp);
     });
   }
 
